@@ -1,0 +1,10 @@
+/*
+ * A joystick that adds nothing to the base Joystick behaviour.
+ */
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class FixedJoystick : Joystick
+{
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ItemRegistry : MonoBehaviour
+{
+    public GameObject[] Items;
+}

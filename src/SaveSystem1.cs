@@ -1,0 +1,257 @@
+using UnityEngine;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.IO;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using TMPro;
+
+
+public static class SaveSystem1
+{
+
+    static public int ColliderSaveNumber;
+
+
+    static public string MapPath = "100000";
+
+    #region Save
+    public static void SavePlayer1 (PlayerMovement player)
+    {
+        BinaryFormatter formatter = new BinaryFormatter();
+        string path = Application.persistentDataPath + "/player.data50";
+        FileStream stream = new FileStream(path, FileMode.Create);
+
+        PlayerData data = new PlayerData(player);
+
+        formatter.Serialize(stream, data);
+        stream.Close();
+
+    }
+
+    public static void SavePlayer2(PlayerMovement player)
+    {
+        BinaryFormatter formatter = new BinaryFormatter();
+        string path = Application.persistentDataPath + "/player.data51";
+        FileStream stream = new FileStream(path, FileMode.Create);
+
+        PlayerData data = new PlayerData(player);
+
+        formatter.Serialize(stream, data);
+        stream.Close();
+
+    }
+    public static void SavePlayer3(PlayerMovement player)
+    {
+        BinaryFormatter formatter = new BinaryFormatter();
+        string path = Application.persistentDataPath + "/player.data52";
+        FileStream stream = new FileStream(path, FileMode.Create);
+
+        PlayerData data = new PlayerData(player);
+
+        formatter.Serialize(stream, data);
+        stream.Close();
+
+    }
+
+    public static void SaveGameSelection(Load load)
+    {
+        BinaryFormatter formatter = new BinaryFormatter();
+        string path = Application.persistentDataPath + "/gameSelection.data10";
+        FileStream stream = new FileStream(path, FileMode.Create);
+
+        GameSelectionData data = new GameSelectionData(load);
+
+        formatter.Serialize(stream, data);
+        stream.Close();
+
+    }
+
+    public static void SaveSunData(SunMovement sunMovement, string saveName)
+    {
+        BinaryFormatter formatter = new BinaryFormatter();
+        string path = Application.persistentDataPath + "/sunData.data2" + saveName;
+        FileStream stream = new FileStream(path, FileMode.Create);
+
+        SunData data = new SunData(sunMovement);
+
+        formatter.Serialize(stream, data);
+        stream.Close();
+
+    }
+
+    public static void SaveInventory(Inventory inventory, string saveName)
+    {
+        BinaryFormatter formatter = new BinaryFormatter();
+        string path = Application.persistentDataPath + "/hudData." + saveName;
+        FileStream stream = new FileStream(path, FileMode.Create);
+
+        InventoryData data = new InventoryData(inventory);
+
+        formatter.Serialize(stream, data);
+        stream.Close();
+
+    }
+
+    public static void SavePlayerLook(PlayerEditor playerEditor, string saveName)
+    {
+        BinaryFormatter formatter = new BinaryFormatter();
+        string path = Application.persistentDataPath + "/playerLookData." + saveName;
+        FileStream stream = new FileStream(path, FileMode.Create);
+
+        PlayerLookData data = new PlayerLookData(playerEditor);
+
+        formatter.Serialize(stream, data);
+        stream.Close();
+
+    }
+
+    #endregion
+
+    #region Load
+    //Load
+    public static PlayerData LoadPlayer1()
+    {
+        string path = Application.persistentDataPath + "/player.data50";
+        if (File.Exists(path))
+        {
+            BinaryFormatter formatter = new BinaryFormatter();
+            FileStream stream = new FileStream(path, FileMode.Open);
+
+            PlayerData data = formatter.Deserialize(stream) as PlayerData;
+            stream.Close();
+
+            return data;
+        }
+
+        else
+        {
+            Debug.Log("Save file not found" + path);
+            return null;
+        }
+    }
+    public static PlayerData LoadPlayer2()
+    {
+        string path = Application.persistentDataPath + "/player.data51";
+        if (File.Exists(path))
+        {
+            BinaryFormatter formatter = new BinaryFormatter();
+            FileStream stream = new FileStream(path, FileMode.Open);
+
+            PlayerData data = formatter.Deserialize(stream) as PlayerData;
+            stream.Close();
+
+            return data;
+        }
+
+        else
+        {
+            Debug.Log("Save file not found" + path);
+            return null;
+        }
+    }
+    public static PlayerData LoadPlayer3()
+    {
+        string path = Application.persistentDataPath + "/player.data52";
+        if (File.Exists(path))
+        {
+            BinaryFormatter formatter = new BinaryFormatter();
+            FileStream stream = new FileStream(path, FileMode.Open);
+
+            PlayerData data = formatter.Deserialize(stream) as PlayerData;
+            stream.Close();
+
+            return data;
+        }
+
+        else
+        {
+            Debug.Log("Save file not found" + path);
+            return null;
+        }
+    }
+
+    public static GameSelectionData LoadGameSelection()
+    {
+        string path = Application.persistentDataPath + "/gameSelection.data10";
+        if (File.Exists(path))
+        {
+            BinaryFormatter formatter = new BinaryFormatter();
+            FileStream stream = new FileStream(path, FileMode.Open);
+
+            GameSelectionData data = formatter.Deserialize(stream) as GameSelectionData;
+            stream.Close();
+
+            return data;
+        }
+
+        else
+        {
+            Debug.Log("Save file not found" + path);
+            return null;
+        }
+    }
+
+    public static SunData LoadSunData(string saveName)
+    {
+        string path = Application.persistentDataPath + "/sunData.data2" + saveName;
+        if (File.Exists(path))
+        {
+            BinaryFormatter formatter = new BinaryFormatter();
+            FileStream stream = new FileStream(path, FileMode.Open);
+
+            SunData data = formatter.Deserialize(stream) as SunData;
+            stream.Close();
+
+            return data;
+        }
+
+        else
+        {
+            Debug.Log("Save file not found" + path);
+            return null;
+        }
+    }
+
+    public static InventoryData LoadInventory(string saveName)
+    {
+        string path = Application.persistentDataPath + "/hudData." + saveName;
+        if (File.Exists(path))
+        {
+            BinaryFormatter formatter = new BinaryFormatter();
+            FileStream stream = new FileStream(path, FileMode.Open);
+
+            InventoryData data = formatter.Deserialize(stream) as InventoryData;
+            stream.Close();
+
+            return data;
+        }
+
+        else
+        {
+            Debug.Log("Save file not found" + path);
+            return null;
+        }
+    }
+
+    public static PlayerLookData LoadPlayerLook(string saveName)
+    {
+        string path = Application.persistentDataPath + "/playerLookData." + saveName;
+        if (File.Exists(path))
+        {
+            BinaryFormatter formatter = new BinaryFormatter();
+            FileStream stream = new FileStream(path, FileMode.Open);
+
+            PlayerLookData data = formatter.Deserialize(stream) as PlayerLookData;
+            stream.Close();
+
+            return data;
+        }
+
+        else
+        {
+            Debug.Log("Save file not found" + path);
+            return null;
+        }
+    }
+    #endregion
+}
