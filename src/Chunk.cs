@@ -29,9 +29,9 @@ public class Chunk : MonoBehaviour
         g = GameObject.FindGameObjectWithTag("Generation").GetComponent<Generation>();
         canSave = true;
         SetPosition();
-        // The save path combines the slot number, SaveSystem.MapPath and the chunk's "x,y" name.
+        // The save path combines the slot number, SaveSystem1.MapPath and the chunk's "x,y" name.
         // With g.MainScene set, chunks always generate.
-        if (System.IO.File.Exists(Application.persistentDataPath + "/mapData" + newGame + "/" + SaveSystem.MapPath + "." + saveName) && !g.MainScene)
+        if (System.IO.File.Exists(Application.persistentDataPath + "/mapData" + newGame + "/" + SaveSystem1.MapPath + "." + saveName) && !g.MainScene)
         {
             StartCoroutine(load());
         }
@@ -69,7 +69,7 @@ public class Chunk : MonoBehaviour
     public void Save()
     {
         GetSaveList();
-        SaveSystem.SaveMap(this, saveName, newGame);
+        SaveSystem1.SaveMap(this, saveName, newGame);
     }
 
     void GetSaveList()
@@ -105,7 +105,7 @@ public class Chunk : MonoBehaviour
     public IEnumerator load()
     {
         canSave = false;
-        MapData data = SaveSystem.LoadMap(saveName, newGame);
+        MapData data = SaveSystem1.LoadMap(saveName, newGame);
         TilesToSave = data.TilesToSave;
         int pos = 0;
         for (int i = 0; i < TilesToSave.Count; i += 3)

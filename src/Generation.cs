@@ -23,7 +23,7 @@ public class Generation : MonoBehaviour
         seed = Random.Range(-1000000, 1000000);
         if (MainScene == false)
         {
-            if(System.IO.File.Exists(Application.persistentDataPath + "/seedData" + newGame +"/" + SaveSystem.MapPath + "." + saveName))
+            if(System.IO.File.Exists(Application.persistentDataPath + "/seedData" + newGame +"/" + SaveSystem1.MapPath + "." + saveName))
             {
                 load();
             }
@@ -32,11 +32,11 @@ public class Generation : MonoBehaviour
     }
     private void save()
     {
-        SaveSystem.SaveSeed(this, saveName, newGame);
+        SaveSystem1.SaveSeed(this, saveName, newGame);
     }
     private void load()
     {
-        MapData data = SaveSystem.LoadSeed(saveName, newGame);
+        MapData data = SaveSystem1.LoadSeed(saveName, newGame);
         seed = data.seed;
     }
 

@@ -82,7 +82,7 @@ public class LoadManager : MonoBehaviour
 		rightBorder = ((int)distance.x) + g.size * 2;
 		topBorder = (int)distance.y;
 		leftBorder = (int)distance.x - (startX * 2) - g.size * 2;
-		botBorder = ((int)distance.y) - (startY * 2) + g.size * 5;
+		botBorder = ((int)distance.y) - (startY * 2) - g.size * 5;
 
 		if (MainScene == true)
 		{

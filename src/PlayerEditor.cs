@@ -334,11 +334,11 @@ public class PlayerEditor : MonoBehaviour
         Clear();
         if (colors[part] != "FFFFFF")
         {
-            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = colors[part];
+            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#" + colors[part];
         }
         else
         {
-            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "A0A0A0";
+            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#A0A0A0";
         }
     }
     public void EditArms(int part)
@@ -350,11 +350,11 @@ public class PlayerEditor : MonoBehaviour
         ColorPicker.SetActive(true);
         if (colors[part + headParts.Count] != "FFFFFF")
         {
-            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = colors[part + headParts.Count];
+            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#" + colors[part + headParts.Count];
         }
         else
         {
-            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "A0A0A0";
+            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#A0A0A0";
         }
         Clear();
     }
@@ -367,12 +367,12 @@ public class PlayerEditor : MonoBehaviour
         ColorPicker.SetActive(true);
         if (colors[part + headParts.Count + arms.Count] != "FFFFFF")
         {
-            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = colors[part + headParts.Count + arms.Count];
+            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#" + colors[part + headParts.Count + arms.Count];
             Debug.Log(colors[part + headParts.Count + arms.Count]);
         }
         else
         {
-            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "A0A0A0";
+            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#A0A0A0";
         }
         Clear();
     }
@@ -385,12 +385,12 @@ public class PlayerEditor : MonoBehaviour
         ColorPicker.SetActive(true);
         if (colors[part + headParts.Count + arms.Count + bodyParts.Count] != "FFFFFF")
         {
-            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = colors[part + headParts.Count + arms.Count + bodyParts.Count];
+            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#" + colors[part + headParts.Count + arms.Count + bodyParts.Count];
             Debug.Log(colors[part + headParts.Count + arms.Count + bodyParts.Count]);
         }
         else
         {
-            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "A0A0A0";
+            ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#A0A0A0";
         }
         Clear();
     }
@@ -468,7 +468,7 @@ public class PlayerEditor : MonoBehaviour
                     Buttons.SetActive(false);
                     SaveButton.SetActive(true);
                     ColorPicker.SetActive(true);
-                    ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "A0A0A0";
+                    ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#A0A0A0";
                     Part = 1;
                     break;
                 }
@@ -478,7 +478,7 @@ public class PlayerEditor : MonoBehaviour
                     HeadPartButtons.SetActive(false);
                     SaveButton.SetActive(true);
                     ColorPicker.SetActive(true);
-                    ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "A0A0A0";
+                    ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#A0A0A0";
                     Part = 2;
                     break;
                 }
@@ -488,7 +488,7 @@ public class PlayerEditor : MonoBehaviour
                     ArmPartButtons.SetActive(false);
                     SaveButton.SetActive(true);
                     ColorPicker.SetActive(true);
-                    ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "A0A0A0";
+                    ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#A0A0A0";
                     Part = 3;
                     break;
 
@@ -499,7 +499,7 @@ public class PlayerEditor : MonoBehaviour
                     BodyPartButtons.SetActive(false);
                     SaveButton.SetActive(true);
                     ColorPicker.SetActive(true);
-                    ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "A0A0A0";
+                    ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#A0A0A0";
                     Part = 4;
                     break;
                 }
@@ -509,7 +509,7 @@ public class PlayerEditor : MonoBehaviour
                     LegPartButtons.SetActive(false);
                     SaveButton.SetActive(true);
                     ColorPicker.SetActive(true);
-                    ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "A0A0A0";
+                    ColorPicker.gameObject.transform.GetChild(3).GetComponent<InputField>().text = "#A0A0A0";
                     Part = 5;
                     break;
                 }

@@ -105,6 +105,32 @@ public static class SaveSystem1
 
     }
 
+    public static void SaveMap(Chunk chunk, string saveName, int newGame)
+    {
+        BinaryFormatter formatter = new BinaryFormatter();
+        string path = Application.persistentDataPath + "/mapData" + newGame + "/" + MapPath + "." + saveName;
+        FileStream stream = new FileStream(path, FileMode.Create);
+
+        MapData data = new MapData(chunk);
+
+        formatter.Serialize(stream, data);
+        stream.Close();
+
+    }
+
+    public static void SaveSeed(Generation generation, string saveName, int newGame)
+    {
+        BinaryFormatter formatter = new BinaryFormatter();
+        string path = Application.persistentDataPath + "/seedData" + newGame + "/" + MapPath + "." + saveName;
+        FileStream stream = new FileStream(path, FileMode.Create);
+
+        MapData data = new MapData(generation);
+
+        formatter.Serialize(stream, data);
+        stream.Close();
+
+    }
+
     #endregion
 
     #region Load
@@ -242,6 +268,48 @@ public static class SaveSystem1
             FileStream stream = new FileStream(path, FileMode.Open);
 
             PlayerLookData data = formatter.Deserialize(stream) as PlayerLookData;
+            stream.Close();
+
+            return data;
+        }
+
+        else
+        {
+            Debug.Log("Save file not found" + path);
+            return null;
+        }
+    }
+
+    public static MapData LoadMap(string saveName, int newGame)
+    {
+        string path = Application.persistentDataPath + "/mapData" + newGame + "/" + MapPath + "." + saveName;
+        if (File.Exists(path))
+        {
+            BinaryFormatter formatter = new BinaryFormatter();
+            FileStream stream = new FileStream(path, FileMode.Open);
+
+            MapData data = formatter.Deserialize(stream) as MapData;
+            stream.Close();
+
+            return data;
+        }
+
+        else
+        {
+            Debug.Log("Save file not found" + path);
+            return null;
+        }
+    }
+
+    public static MapData LoadSeed(string saveName, int newGame)
+    {
+        string path = Application.persistentDataPath + "/seedData" + newGame + "/" + MapPath + "." + saveName;
+        if (File.Exists(path))
+        {
+            BinaryFormatter formatter = new BinaryFormatter();
+            FileStream stream = new FileStream(path, FileMode.Open);
+
+            MapData data = formatter.Deserialize(stream) as MapData;
             stream.Close();
 
             return data;
