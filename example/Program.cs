@@ -33,6 +33,7 @@ public static class Program
     {
         Scenes.Register();
         Engine.LoadNow(0);
+        Engine.Step();
     }
 
     static void Frames(int n)

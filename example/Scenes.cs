@@ -344,9 +344,10 @@ public static class Scenes
             held.AddComponent<SpriteRenderer>().sprite = ir.Items[i].GetComponent<SpriteRenderer>().sprite;
             hi.HoldingItems.Add(held);
         }
-        var axeHit = Obj("AxeHit", hi.HoldingItems[5].transform, 0.5f, 0);
+        var axeHit = Obj("AxeHit", hi.HoldingItems[5].transform, 4, 0);
         axeHit.tag = "Axe";
         var axeCollider = axeHit.AddComponent<BoxCollider2D>();
+        axeCollider.size = new Vector2(4, 4);
         axeCollider.isTrigger = true;
         axeHit.SetActive(false);
         pa.hi = hi;

@@ -1,6 +1,6 @@
 /*
  * Each chunk either restores its tiles from its own save file or starts g.Generate on itself, and
- * writes its tiles back when unloaded. The canSave flag is off while loading or generating, so
+ * writes its tiles back when unloaded outside the main scene. The canSave flag is off while loading or generating, so
  * Unload keeps the chunk alive until its tiles are complete. After a load finishes, or when
  * SetChunkTile is called with last set, saving is enabled again.
  */
@@ -61,7 +61,8 @@ public class Chunk : MonoBehaviour
     {
         if (canSave)
         {
-            Save();
+            if (!g.MainScene)
+                Save();
             Destroy(gameObject);
         }
     }

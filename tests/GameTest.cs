@@ -1,0 +1,57 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the program as its Main does, with saves in a folder of the test's own, and drives it with
+// the start's typed commands. Frames are not paced, except where a test asks for it.
+public abstract class GameTest : IDisposable
+{
+    protected readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Data);
+        Time.timeScale = 1;
+        Input.Clear();
+        Load.NewGame = 0;
+        Application.Reset();
+        Program.Start();
+        Application.targetFrameRate = -1;
+    }
+
+    public void Dispose()
+    {
+        Scenes.PC = true;
+        Scenes.Joystick = JoystickType.Fixed;
+        try { Directory.Delete(Data, true); } catch (IOException) { }
+    }
+
+    protected static string Run(params string[] lines) => string.Join("\n", lines.Select(Program.Run)).Trim();
+
+    protected static GameObject Find(string name) => Engine.Live().First(g => g.name == name);
+    protected static T Find<T>() where T : Component => Engine.Live().Select(g => g.GetComponent<T>()).First(c => c != null);
+    protected static string Label(string button) => Find(button).GetComponentInChildren<TMP_Text>().text;
+    protected static Color Normal(string button) => Find(button).GetComponent<Button>().colors.normalColor;
+    protected string File(string name) => Path.Combine(Data, name);
+
+    // Slot n (1-3) named and started: scene 3 with its world generated and the player standing.
+    protected static void Play(int slot, string name = "World")
+    {
+        Run("click Start", "click Game" + slot, "type NameInput " + name, "click Play", "frames 150");
+        Assert.Equal(3, Engine.CurrentScene);
+    }
+
+    protected static void Hold(string key, int frames) => Run("hold " + key, "frames " + frames, "release " + key, "frames 1");
+
+    // The screen pixel over a world point, for the main camera as it stands.
+    protected static string Pixel(float x, float y)
+    {
+        var cam = Camera.main;
+        float pixelsPerUnit = Screen.height / (2 * cam.orthographicSize);
+        var p = cam.transform.position;
+        return $"{(x - p.x) * pixelsPerUnit + Screen.width / 2f} {(y - p.y) * pixelsPerUnit + Screen.height / 2f}";
+    }
+}
