@@ -36,9 +36,15 @@ public static class Program
         Engine.Step();
     }
 
+    // A frame that loads a scene is followed by the new scene's first frame, the one a player sees.
     static void Frames(int n)
     {
-        for (int i = 0; i < n && !Application.isQuitting; i++) Engine.Step();
+        for (int i = 0; i < n && !Application.isQuitting; i++)
+        {
+            int scene = Engine.CurrentScene;
+            Engine.Step();
+            if (Engine.CurrentScene != scene) Engine.Step();
+        }
     }
 
     static GameObject Named<T>(string name) where T : class =>

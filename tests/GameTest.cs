@@ -37,11 +37,26 @@ public abstract class GameTest : IDisposable
     protected static Color Normal(string button) => Find(button).GetComponent<Button>().colors.normalColor;
     protected string File(string name) => Path.Combine(Data, name);
 
-    // Slot n (1-3) named and started: scene 3 with its world generated and the player standing.
+    // Slot n (1-3) named and started: scene 3 with its world generated, flat around the player's
+    // start so that walking, trees and enemies do not hang on the terrain's steps, and the player standing.
     protected static void Play(int slot, string name = "World")
     {
-        Run("click Start", "click Game" + slot, "type NameInput " + name, "click Play", "frames 150");
+        Run("click Start", "click Game" + slot, "type NameInput " + name, "click Play");
         Assert.Equal(3, Engine.CurrentScene);
+        var pr = Find<ProceduralGeneration>();
+        int level = Top(pr, 0);
+        for (int x = -40; x <= 40; x++)
+            for (int y = level - 4; y <= level + 40; y++)
+                pr.Map.SetTile(new Vector3Int(x - (int)pr.MapPosition.x, y - (int)pr.MapPosition.y, 0), y <= level ? pr.dirt : null);
+        Run("frames 150");
+    }
+
+    // The world height of the highest tile of the map's column at world x.
+    protected static int Top(ProceduralGeneration pr, int x)
+    {
+        int cx = x - (int)pr.MapPosition.x, y = 200;
+        while (pr.Map.GetTile(new Vector3Int(cx, y, 0)) == null) y--;
+        return y + (int)pr.MapPosition.y;
     }
 
     protected static void Hold(string key, int frames) => Run("hold " + key, "frames " + frames, "release " + key, "frames 1");

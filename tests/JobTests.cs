@@ -131,7 +131,8 @@ public class JobTests : GameTest
         Assert.True(anim.GetBool("Run"));
         Assert.True(player.transform.position.x - x > walked * 1.5f);
 
-        Run("frames 30");
+        var pm = player.GetComponent<PlayerMovement>();
+        for (int i = 0; i < 120 && !(pm.isGrounded && pm.GetComponent<Rigidbody2D>().velocity.y == 0); i++) Run("frames 1");
         float ground = player.transform.position.y;
         Run("press Space", "frames 20");
         Assert.True(player.transform.position.y > ground + 1);
@@ -297,12 +298,5 @@ public class JobTests : GameTest
         var clock = System.Diagnostics.Stopwatch.StartNew();
         Run("frames 30");
         Assert.True(clock.Elapsed.TotalSeconds > 0.45);
-    }
-
-    internal static int Top(ProceduralGeneration pr, int x)
-    {
-        int cx = x - (int)pr.MapPosition.x, y = 200;
-        while (pr.Map.GetTile(new Vector3Int(cx, y, 0)) == null) y--;
-        return y + (int)pr.MapPosition.y;
     }
 }
