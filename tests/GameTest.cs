@@ -13,6 +13,7 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        Engine.Errors.Clear();
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", Data);
         Time.timeScale = 1;
         Input.Clear();
@@ -24,9 +25,12 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        var errors = Engine.Errors.ToList();
+        Engine.Errors.Clear();
         Scenes.PC = true;
         Scenes.Joystick = JoystickType.Fixed;
         try { Directory.Delete(Data, true); } catch (IOException) { }
+        Assert.Empty(errors);
     }
 
     protected static string Run(params string[] lines) => string.Join("\n", lines.Select(Program.Run)).Trim();

@@ -228,11 +228,10 @@ public class JobTests : GameTest
         Assert.Null(pr.Map.GetTile(cell));
         Assert.NotNull(pr.Map.GetTile(new Vector3Int(cell.x, cell.y - 1, 0)));
 
-        Run("frames 260");
         var player = Find("Player").transform;
-        enemy.transform.position = new Vector3(player.position.x + 4, player.position.y + 1, 0);
-        Run("frames 2");
-        Assert.True(enemy.GetComponent<Rigidbody2D>().velocity.x < 0);
+        enemy.transform.position = new Vector3(player.position.x + 5, player.position.y + 1, 0);
+        Run("frames 420");
+        Assert.True(Math.Abs(enemy.transform.position.x - player.position.x) < 1.5f);
     }
 
     [Fact]

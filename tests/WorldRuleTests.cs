@@ -35,6 +35,17 @@ public class WorldRuleTests : GameTest
     }
 
     [Fact]
+    public void OnAPhoneATouchOutsideTheJoystickPlacesTheBlock()
+    {
+        Scenes.PC = false;
+        Play(1);
+        int x = (int)Math.Floor(Find("Player").transform.position.x) + 5, top = Top(pr, x);
+        Run("click Slot1", "touch " + Pixel(x + 0.5f, top + 1.5f), "frames 1", "lift", "frames 1");
+        Assert.Equal(pr.dirt, At(x, top + 1));
+        Assert.Equal(29, Find<Inventory>().ItemNumber[0]);
+    }
+
+    [Fact]
     public void MiningNeedsTheHoldClearsOnlyBlocksAndDropsTheirItem()
     {
         Play(1);
