@@ -138,6 +138,8 @@ public static class Program
                 s.AppendLine($"  {go.name}: [{f.text}]");
             else if (go.GetComponent<Image>() is Image img && img.sprite != null)
                 s.AppendLine($"  {go.name}: {img.sprite.name}");
+            else if (go.GetComponent<RectTransform>() is RectTransform r)
+                s.AppendLine($"  {go.name}: at {r.anchoredPosition}");
         }
         if (player != null && player.transform.childCount > 0)
             s.AppendLine("  look: " + string.Join(" ", player.transform.Cast<Transform>()

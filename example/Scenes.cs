@@ -66,7 +66,7 @@ public static class Scenes
         return cam;
     }
 
-    static Generation World(bool mainScene, out LoadManager loadManager)
+    static Generation ChunkWorld(bool mainScene, out LoadManager loadManager)
     {
         var g = Obj("Generation").AddComponent<Generation>();
         g.tag = "Generation";
@@ -222,7 +222,7 @@ public static class Scenes
     {
         Camera(0, 0);
         Obj("FPS").AddComponent<FPS>();
-        World(true, out _);
+        ChunkWorld(true, out _);
         var player = Player(false, out var pa);
         pa.MainMenu = true;
         Sky(true, player, null, null, out _, out _);
@@ -297,7 +297,7 @@ public static class Scenes
     static void World()
     {
         var cam = Camera(0, 0);
-        var g = World(false, out _);
+        var g = ChunkWorld(false, out _);
         var player = Player(true, out var pa);
         player.AddComponent<Rigidbody2D>();
         player.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 2);

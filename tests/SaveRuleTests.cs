@@ -28,6 +28,8 @@ public class SaveRuleTests : GameTest
         Assert.Equal("New Game", Label("Game2"));
         Assert.Equal("One", Label("Game1"));
         Assert.False(Find("SaveSetting").activeSelf);
+        Run("click Back");
+        Assert.Equal(0, Engine.CurrentScene);
     }
 
     [Fact]
