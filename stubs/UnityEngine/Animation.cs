@@ -29,7 +29,6 @@ namespace UnityEngine
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public void SetTrigger(string name) { triggers.Add(name); firedTriggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
-        public bool IsTriggerSet(string name) => triggers.Contains(name);
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
             new AnimatorStateInfo { name = bools.Where(b => b.Value).Select(b => b.Key).FirstOrDefault() ?? defaultState };

@@ -7,24 +7,20 @@ namespace UnityEngine
 {
     public enum KeyCode { None, A, D, W, S, Space, Escape, LeftControl, LeftArrow, RightArrow, UpArrow, DownArrow }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
         public Vector2 position;
-        public TouchPhase phase;
     }
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static readonly bool[] buttonHeld = new bool[3], buttonDown = new bool[3], buttonUp = new bool[3];
         static readonly List<Touch> touches = new List<Touch>();
 
         public static Vector3 mousePosition;
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => buttonHeld[button];
         public static bool GetMouseButtonDown(int button) => buttonDown[button];
         public static bool GetMouseButtonUp(int button) => buttonUp[button];
@@ -32,30 +28,28 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => touches[index];
 
         public static void PressKey(KeyCode key) { if (held.Add(key)) down.Add(key); }
-        public static void ReleaseKey(KeyCode key) { if (held.Remove(key)) up.Add(key); }
+        public static void ReleaseKey(KeyCode key) { held.Remove(key); }
         public static void PressMouse(int button) { buttonHeld[button] = true; buttonDown[button] = true; }
         public static void ReleaseMouse(int button) { buttonHeld[button] = false; buttonUp[button] = true; }
 
         public static void SetTouch(Vector2 position)
         {
-            var phase = touches.Count == 0 ? TouchPhase.Began : TouchPhase.Moved;
             touches.Clear();
-            touches.Add(new Touch { position = position, phase = phase });
+            touches.Add(new Touch { position = position });
         }
 
         public static void Lift() { touches.Clear(); }
 
         public static void Clear()
         {
-            held.Clear(); down.Clear(); up.Clear(); touches.Clear();
+            held.Clear(); down.Clear(); touches.Clear();
             for (int i = 0; i < 3; i++) buttonHeld[i] = buttonDown[i] = buttonUp[i] = false;
         }
 
         internal static void EndFrame()
         {
-            down.Clear(); up.Clear();
+            down.Clear();
             for (int i = 0; i < 3; i++) buttonDown[i] = buttonUp[i] = false;
-            for (int i = 0; i < touches.Count; i++) touches[i] = new Touch { position = touches[i].position, phase = TouchPhase.Stationary };
         }
     }
 
