@@ -40,6 +40,7 @@ public class LoadManager : MonoBehaviour
 		UpdateBorders();
 		UnloadChunk();
 
+		lock (functionsToRunInMainThread)
 		while (functionsToRunInMainThread.Count > 0)
 		{
 			System.Action task = functionsToRunInMainThread[0];
@@ -54,19 +55,23 @@ public class LoadManager : MonoBehaviour
 	{
 		yield return 0.01;
 
-		chunks = new List<Vector3>();
-		foreach (Transform child in chunkRoot.transform)
+		lock (functionsToRunInMainThread)
 		{
-			Vector3 pos = (Vector3)child.GetComponent<Chunk>().Position;
-			chunks.Add(new Vector3(pos.x, pos.y, 0));
-		};
+			chunks = new List<Vector3>();
+			foreach (Transform child in chunkRoot.transform)
+			{
+				Vector3 pos = (Vector3)child.GetComponent<Chunk>().Position;
+				chunks.Add(new Vector3(pos.x, pos.y, 0));
+			};
+		}
 
 		StartThreadedFunction(() => LoadChunk());
 	}
 
 	public void StartThreadedFunction(System.Action someFunction)
 	{
-		t = new System.Threading.Thread(someFunction.Invoke);
+		// One loading thread at a time, and none while the main thread reads or runs what they share.
+		t = new System.Threading.Thread(() => { lock (functionsToRunInMainThread) someFunction(); });
 		t.Start();
 	}
 
