@@ -52,6 +52,17 @@ public static class Program
 
     public static string Run(string line)
     {
+        try { return Execute(line); }
+        catch (Exception e) when (!(e is FormatException || e is ArgumentException))
+        {
+            Engine.Log(line, e);
+            return "error: " + e.Message;
+        }
+        catch (Exception e) { return "bad command: " + e.Message; }
+    }
+
+    static string Execute(string line)
+    {
         var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return "";
         string arg(int i) => i < words.Length ? words[i] : "0";
