@@ -107,24 +107,19 @@ public static class SaveSystem1
 
     public static void SaveMap(Chunk chunk, string saveName, int newGame)
     {
-        BinaryFormatter formatter = new BinaryFormatter();
-        string path = Application.persistentDataPath + "/mapData" + newGame + "/" + MapPath + "." + saveName;
-        FileStream stream = new FileStream(path, FileMode.Create);
-
-        MapData data = new MapData(chunk);
-
-        formatter.Serialize(stream, data);
-        stream.Close();
-
+        SaveMapData(new MapData(chunk), Application.persistentDataPath + "/mapData" + newGame + "/" + MapPath + "." + saveName);
     }
 
     public static void SaveSeed(Generation generation, string saveName, int newGame)
     {
-        BinaryFormatter formatter = new BinaryFormatter();
-        string path = Application.persistentDataPath + "/seedData" + newGame + "/" + MapPath + "." + saveName;
-        FileStream stream = new FileStream(path, FileMode.Create);
+        SaveMapData(new MapData(generation), Application.persistentDataPath + "/seedData" + newGame + "/" + MapPath + "." + saveName);
+    }
 
-        MapData data = new MapData(generation);
+    // A chunk's tiles and a slot's seed are both kept as MapData; only their folders differ.
+    static void SaveMapData(MapData data, string path)
+    {
+        BinaryFormatter formatter = new BinaryFormatter();
+        FileStream stream = new FileStream(path, FileMode.Create);
 
         formatter.Serialize(stream, data);
         stream.Close();
@@ -282,28 +277,16 @@ public static class SaveSystem1
 
     public static MapData LoadMap(string saveName, int newGame)
     {
-        string path = Application.persistentDataPath + "/mapData" + newGame + "/" + MapPath + "." + saveName;
-        if (File.Exists(path))
-        {
-            BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
-
-            MapData data = formatter.Deserialize(stream) as MapData;
-            stream.Close();
-
-            return data;
-        }
-
-        else
-        {
-            Debug.Log("Save file not found" + path);
-            return null;
-        }
+        return LoadMapData(Application.persistentDataPath + "/mapData" + newGame + "/" + MapPath + "." + saveName);
     }
 
     public static MapData LoadSeed(string saveName, int newGame)
     {
-        string path = Application.persistentDataPath + "/seedData" + newGame + "/" + MapPath + "." + saveName;
+        return LoadMapData(Application.persistentDataPath + "/seedData" + newGame + "/" + MapPath + "." + saveName);
+    }
+
+    static MapData LoadMapData(string path)
+    {
         if (File.Exists(path))
         {
             BinaryFormatter formatter = new BinaryFormatter();
