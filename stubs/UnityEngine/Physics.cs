@@ -76,10 +76,10 @@ namespace UnityEngine
                 .Where(c => !c.destroyed && (!(c is Behaviour b) || b.enabled));
 
         // The solid tile under a box, if any.
-        static TilemapCollider2D SolidAt(Vector2 min, Vector2 max, int mask = ~0)
+        static TilemapCollider2D SolidAt(Vector2 min, Vector2 max, IEnumerable<TilemapCollider2D> solids, int mask = ~0)
         {
             const float eps = 0.001f;
-            foreach (var solid in Active<TilemapCollider2D>())
+            foreach (var solid in solids)
             {
                 if ((mask & (1 << solid.gameObject.layer)) == 0) continue;
                 var map = solid.GetComponent<Tilemap>();
@@ -96,11 +96,12 @@ namespace UnityEngine
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
         {
             var r = new Vector2(radius, radius);
-            return SolidAt(point - r, point + r, layerMask);
+            return SolidAt(point - r, point + r, Active<TilemapCollider2D>(), layerMask);
         }
 
         internal static void Simulate(float dt)
         {
+            var solids = Active<TilemapCollider2D>().ToList();
             foreach (var rb in Active<Rigidbody2D>().ToList())
             {
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePosition) == RigidbodyConstraints2D.FreezePosition) { rb.velocity = Vector2.zero; continue; }
@@ -114,19 +115,19 @@ namespace UnityEngine
                 {
                     var pos = rb.transform.position;
                     var next = new Vector3(pos.x + move.x / steps, pos.y, pos.z);
-                    if (body != null && Blocked(body, next)) { next.x = pos.x; rb.velocity.x = 0; move.x = 0; }
+                    if (body != null && Blocked(body, next, solids)) { next.x = pos.x; rb.velocity.x = 0; move.x = 0; }
                     var next2 = new Vector3(next.x, pos.y + move.y / steps, pos.z);
-                    if (body != null && Blocked(body, next2)) { next2.y = pos.y; rb.velocity.y = 0; move.y = 0; }
+                    if (body != null && Blocked(body, next2, solids)) { next2.y = pos.y; rb.velocity.y = 0; move.y = 0; }
                     rb.transform.position = next2;
                 }
             }
             Contacts();
         }
 
-        static bool Blocked(Collider2D body, Vector3 at)
+        static bool Blocked(Collider2D body, Vector3 at, List<TilemapCollider2D> solids)
         {
             var (min, max) = body.Box(at);
-            return SolidAt(min, max) != null;
+            return SolidAt(min, max, solids) != null;
         }
 
         static void Contacts()
