@@ -51,16 +51,19 @@ public abstract class GameTest : IDisposable
         int level = Top(pr, 0);
         for (int x = -40; x <= 40; x++)
             for (int y = level - 4; y <= level + 40; y++)
-                pr.Map.SetTile(new Vector3Int(x - (int)pr.MapPosition.x, y - (int)pr.MapPosition.y, 0), y <= level ? pr.dirt : null);
+                pr.Map.SetTile(Cell(pr, x, y), y <= level ? pr.dirt : null);
         Run("frames 150");
     }
+
+    // The map's cell at world cell x, y.
+    protected static Vector3Int Cell(ProceduralGeneration pr, int x, int y) => new Vector3Int(x - (int)pr.MapPosition.x, y - (int)pr.MapPosition.y, 0);
 
     // The world height of the highest tile of the map's column at world x.
     protected static int Top(ProceduralGeneration pr, int x)
     {
-        int cx = x - (int)pr.MapPosition.x, y = 200;
-        while (pr.Map.GetTile(new Vector3Int(cx, y, 0)) == null) y--;
-        return y + (int)pr.MapPosition.y;
+        int y = 200;
+        while (pr.Map.GetTile(Cell(pr, x, y)) == null) y--;
+        return y;
     }
 
     protected static void Hold(string key, int frames) => Run("hold " + key, "frames " + frames, "release " + key, "frames 1");

@@ -166,11 +166,11 @@ public class JobTests : GameTest
         int x = (int)Find("Player").transform.position.x + 5;
         int top = Top(pr, x);
         Run("click Slot1", "mouse " + Pixel(x + 0.5f, top + 1.5f), "mousedown 0", "frames 1", "mouseup 0", "frames 1");
-        Assert.Equal(pr.dirt, pr.Map.GetTile(new Vector3Int(x - (int)pr.MapPosition.x, top + 1 - (int)pr.MapPosition.y, 0)));
+        Assert.Equal(pr.dirt, pr.Map.GetTile(Cell(pr, x, top + 1)));
         Assert.Equal(29, inventory.ItemNumber[0]);
 
         Run("click Slot8", "mousedown 0", "frames 120", "mouseup 0", "frames 1");
-        Assert.Null(pr.Map.GetTile(new Vector3Int(x - (int)pr.MapPosition.x, top + 1 - (int)pr.MapPosition.y, 0)));
+        Assert.Null(pr.Map.GetTile(Cell(pr, x, top + 1)));
         Assert.Contains(Engine.Live(), g => g.GetComponent<ItemHandler>() != null && g.GetComponent<SpriteRenderer>().sprite.name == "dirt");
 
         Run("click Slot5", "mousedown 0", "frames 1", "mouseup 0");
@@ -224,7 +224,7 @@ public class JobTests : GameTest
             enemy = Engine.Live().FirstOrDefault(g => g.GetComponent<EnemyScript>() != null);
         }
         var pr = Find<ProceduralGeneration>();
-        var cell = new Vector3Int((int)enemy.transform.position.x - (int)pr.MapPosition.x, (int)Math.Floor(enemy.transform.position.y) - (int)pr.MapPosition.y, 0);
+        var cell = Cell(pr, (int)enemy.transform.position.x, (int)Math.Floor(enemy.transform.position.y));
         Assert.Null(pr.Map.GetTile(cell));
         Assert.NotNull(pr.Map.GetTile(new Vector3Int(cell.x, cell.y - 1, 0)));
 

@@ -7,7 +7,7 @@ using Xunit;
 public class WorldRuleTests : GameTest
 {
     static ProceduralGeneration pr => Find<ProceduralGeneration>();
-    static TileBase At(int x, int y) => pr.Map.GetTile(new Vector3Int(x - (int)pr.MapPosition.x, y - (int)pr.MapPosition.y, 0));
+    static TileBase At(int x, int y) => pr.Map.GetTile(Cell(pr, x, y));
     static void Click(float x, float y, int frames = 1) => Run("mouse " + Pixel(x, y), "mousedown 0", "frames " + frames, "mouseup 0", "frames 1");
 
     [Fact]
@@ -98,7 +98,7 @@ public class WorldRuleTests : GameTest
         enemy.transform.position = new Vector3(player.position.x + 4.5f, player.position.y, 0);
         for (int i = 0; i < 120 && enemy.GetComponent<Rigidbody2D>().velocity.y != 0 || i < 30; i++) Run("frames 1");
         var p = enemy.transform.position;
-        pr.Map.SetTile(new Vector3Int((int)Math.Floor(p.x - 1) - (int)pr.MapPosition.x, (int)Math.Floor(p.y) - (int)pr.MapPosition.y, 0), pr.dirt);
+        pr.Map.SetTile(Cell(pr, (int)Math.Floor(p.x - 1), (int)Math.Floor(p.y)), pr.dirt);
         Run("frames 1");
         Assert.Equal(6, enemy.GetComponent<Rigidbody2D>().velocity.y);
     }
