@@ -416,18 +416,26 @@ public static class Scenes
         torch2.AddComponent<Light2D>();
         sunLight.ta = torchAnim;
 
-        var clouds = Obj("Clouds", null, 0, 20);
-        clouds.AddComponent<SpriteRenderer>().sprite = new Sprite("clouds") { size = new Vector2(40, 5) };
-        var cloudLayer = clouds.AddComponent<Parallax>();
-        cloudLayer.camera = cam;
-        cloudLayer.parallaxEffect = 0.8f;
-        var hills = Tilemap("Hills", -20, 12);
+        // Each background is two copies side by side, centred on their origins: the wrap moves the copy
+        // the camera has left behind past the other one (by 2 widths, less 3 for a sprite).
+        foreach (float x in new[] { -19.25f, 19.25f })
+        {
+            var clouds = Obj("Clouds", null, x, 20);
+            clouds.AddComponent<SpriteRenderer>().sprite = new Sprite("clouds") { size = new Vector2(40, 5) };
+            var cloudLayer = clouds.AddComponent<Parallax>();
+            cloudLayer.camera = cam;
+            cloudLayer.parallaxEffect = 0.8f;
+        }
         var hill = Tile<Tile>("hill", '^');
-        for (int x = 0; x < 40; x++) hills.SetTile(new Vector3Int(x, 0, 0), hill);
-        var hillLayer = hills.gameObject.AddComponent<Parallax>();
-        hillLayer.camera = cam;
-        hillLayer.parallaxEffect = 0.5f;
-        hillLayer.tilemap = true;
+        foreach (float x in new[] { -20f, 20f })
+        {
+            var hills = Tilemap("Hills", x, 12);
+            for (int i = -20; i < 20; i++) hills.SetTile(new Vector3Int(i, 0, 0), hill);
+            var hillLayer = hills.gameObject.AddComponent<Parallax>();
+            hillLayer.camera = cam;
+            hillLayer.parallaxEffect = 0.5f;
+            hillLayer.tilemap = true;
+        }
 
         var dents = new List<Sprite> { new Sprite("tree"), new Sprite("tree dent 1"), new Sprite("tree dent 2"), new Sprite("tree dent 3") };
         foreach (float x in new[] { 1.6f, -12f, 15f })

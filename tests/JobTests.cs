@@ -153,8 +153,22 @@ public class JobTests : GameTest
         Assert.True(gap > 0 && gap < 300);
         Run("frames 120");
         Assert.True(Math.Abs(cam.position.x - 300) < 1);
-        Assert.True(Math.Abs(Find("Clouds").transform.position.x - cam.position.x) < 40);
-        Assert.True(Math.Abs(Find("Hills").transform.position.x - cam.position.x) < 80);
+        BackgroundsCoverTheView();
+        player.position = new Vector3(-300, 40, 0);
+        Run("frames 240");
+        BackgroundsCoverTheView();
+
+        void BackgroundsCoverTheView()
+        {
+            var low = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0));
+            var high = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
+            var layers = Engine.Live().Select(g => g.GetComponent<Parallax>()).Where(p => p != null).ToList();
+            for (int x = (int)Math.Floor(low.x); x < high.x; x++)
+            {
+                Assert.Contains(layers, p => p.GetComponent<Tilemap>()?.GetTile(new Vector3Int(x - (int)Math.Floor(p.transform.position.x), 0, 0)) != null);
+                Assert.Contains(layers, p => p.GetComponent<SpriteRenderer>() is SpriteRenderer r && Math.Abs(p.transform.position.x - x) <= r.bounds.size.x / 2);
+            }
+        }
     }
 
     [Fact]
