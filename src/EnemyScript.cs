@@ -27,6 +27,7 @@ public class EnemyScript : MonoBehaviour
     private float speed;
     private Vector3 Pos;
     private Vector3 prePos;
+    private Coroutine idle;
 
     void Start()
     {
@@ -45,7 +46,7 @@ public class EnemyScript : MonoBehaviour
 
     void Update()
     {
-        int x = 0;
+        int x = (int)System.Math.Floor(transform.position.x + moveInput);
         if (PlayerEntered)
         {
             Pos = gameObject.transform.position;
@@ -82,9 +83,9 @@ public class EnemyScript : MonoBehaviour
                 x = (int)System.Math.Floor(transform.position.x - 1);
             }
         }
-        else
+        else if (idle == null)
         {
-            StartCoroutine(Idle());
+            idle = StartCoroutine(Idle());
         }
 
         int y = (int)System.Math.Floor(transform.position.y);

@@ -28,6 +28,7 @@ public class HoldingItem : MonoBehaviour
     {
         clearItems();
         HoldingItems[i.currentItem].SetActive(true);
+        transform.localScale = i.currentItem == 3 ? new Vector3(0.5f, 0.5f, 1f) : new Vector3(0.25f, 0.25f, 1f);
 
     }
 }

@@ -167,10 +167,12 @@ public class Inventory : MonoBehaviour
             else if (x != preSlot)
             {
                 preSlot = x;
+                Clicktimer = 0;
             }
             else if(Clicktimer > .5f)
             {
-                doubleClick = false;
+                // Too slow for a double-click: the next click is timed from this one.
+                doubleClick = true;
                 Clicktimer = 0;
             }
         }
@@ -411,8 +413,9 @@ public class Inventory : MonoBehaviour
         MouseSlot.gameObject.transform.GetChild(0).gameObject.SetActive(false);
 
 
-        ItemNumber[preSpritePosition] = 0;
+        preItemNumber = 0;
         followSpritePosition = 0;
+        follow = false;
         UpdateSlots();
         hi.changeHoldedItem();
     }
@@ -436,7 +439,7 @@ public class Inventory : MonoBehaviour
                 MouseSlot.gameObject.transform.GetChild(0).gameObject.SetActive(false);
                 Slots[preSpritePosition] = followSpritePosition;
                 string a = MouseSlot.gameObject.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text;
-                ItemNumber[preSpritePosition] = System.Convert.ToInt32(a);
+                ItemNumber[preSpritePosition] += System.Convert.ToInt32(a);
                 follow = false;
                 UpdateSlots();
                 hi.changeHoldedItem();

@@ -314,6 +314,8 @@ public class Load : MonoBehaviour
 			if (System.IO.Directory.Exists(path6))
 				System.IO.Directory.Delete(path6, true);
 
+			System.IO.Directory.CreateDirectory(path6);
+
 			SaveGameSelection();
 			StartCoroutine(ExampleCoroutine());
 		}

@@ -20,6 +20,7 @@ public class LoadManager : MonoBehaviour
 	int startX;
 	int startY;
 	bool exists;
+	bool loading;
 
 	void Start()
 	{
@@ -37,8 +38,8 @@ public class LoadManager : MonoBehaviour
 
 	void Update()
 	{
-		UpdateBorders();
-		UnloadChunk();
+		lock (functionsToRunInMainThread) UpdateBorders();
+		lock (functionsToRunInMainThread) UnloadChunk();
 
 		lock (functionsToRunInMainThread)
 		while (functionsToRunInMainThread.Count > 0)
@@ -48,11 +49,14 @@ public class LoadManager : MonoBehaviour
 			task();
 		}
 
-		StartCoroutine(Manager());
+		if (!loading)
+			StartCoroutine(Manager());
 	}
 
 	IEnumerator Manager()
 	{
+		// One load at a time: the next starts once this one's chunks stand under chunkRoot.
+		loading = true;
 		yield return 0.01;
 
 		lock (functionsToRunInMainThread)
@@ -155,6 +159,7 @@ public class LoadManager : MonoBehaviour
 				Instantiate(Chunk, chunksToLoad[i], transform.rotation, chunkRoot.transform);
 			}
 			chunksToLoad.Clear();
+			loading = false;
 		};
 
 		QueueMainThreadFunction(renderingProc);

@@ -124,6 +124,10 @@ public class PlayerEditor : MonoBehaviour
         {
             hexInput = hexInput + color[i];
         }
+        if (hexInput.Length != 6 || !int.TryParse(hexInput, System.Globalization.NumberStyles.HexNumber, null, out _))
+        {
+            return; // not yet a whole colour
+        }
         if (Part == 2)
         {
             headParts[SpecificPart].GetComponent<SpriteRenderer>().color = GetColorFromString(hexInput);
@@ -776,6 +780,7 @@ public class PlayerEditor : MonoBehaviour
         else 
         {
 
+            colors.Clear();
             for (int i = 0; i < 13; i++)
             {
                 colors.Insert(i, "FFFFFF");

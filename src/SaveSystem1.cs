@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using TMPro;
@@ -135,8 +137,8 @@ public static class SaveSystem1
         string path = Application.persistentDataPath + "/player.data50";
         if (File.Exists(path))
         {
-            BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            BinaryFormatter formatter = new BinaryFormatter { Binder = new SaveDataBinder() };
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             PlayerData data = formatter.Deserialize(stream) as PlayerData;
             stream.Close();
@@ -155,8 +157,8 @@ public static class SaveSystem1
         string path = Application.persistentDataPath + "/player.data51";
         if (File.Exists(path))
         {
-            BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            BinaryFormatter formatter = new BinaryFormatter { Binder = new SaveDataBinder() };
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             PlayerData data = formatter.Deserialize(stream) as PlayerData;
             stream.Close();
@@ -175,8 +177,8 @@ public static class SaveSystem1
         string path = Application.persistentDataPath + "/player.data52";
         if (File.Exists(path))
         {
-            BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            BinaryFormatter formatter = new BinaryFormatter { Binder = new SaveDataBinder() };
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             PlayerData data = formatter.Deserialize(stream) as PlayerData;
             stream.Close();
@@ -196,8 +198,8 @@ public static class SaveSystem1
         string path = Application.persistentDataPath + "/gameSelection.data10";
         if (File.Exists(path))
         {
-            BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            BinaryFormatter formatter = new BinaryFormatter { Binder = new SaveDataBinder() };
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             GameSelectionData data = formatter.Deserialize(stream) as GameSelectionData;
             stream.Close();
@@ -217,8 +219,8 @@ public static class SaveSystem1
         string path = Application.persistentDataPath + "/sunData.data2" + saveName;
         if (File.Exists(path))
         {
-            BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            BinaryFormatter formatter = new BinaryFormatter { Binder = new SaveDataBinder() };
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             SunData data = formatter.Deserialize(stream) as SunData;
             stream.Close();
@@ -238,8 +240,8 @@ public static class SaveSystem1
         string path = Application.persistentDataPath + "/hudData." + saveName;
         if (File.Exists(path))
         {
-            BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            BinaryFormatter formatter = new BinaryFormatter { Binder = new SaveDataBinder() };
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             InventoryData data = formatter.Deserialize(stream) as InventoryData;
             stream.Close();
@@ -259,8 +261,8 @@ public static class SaveSystem1
         string path = Application.persistentDataPath + "/playerLookData." + saveName;
         if (File.Exists(path))
         {
-            BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            BinaryFormatter formatter = new BinaryFormatter { Binder = new SaveDataBinder() };
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             PlayerLookData data = formatter.Deserialize(stream) as PlayerLookData;
             stream.Close();
@@ -289,8 +291,8 @@ public static class SaveSystem1
     {
         if (File.Exists(path))
         {
-            BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            BinaryFormatter formatter = new BinaryFormatter { Binder = new SaveDataBinder() };
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             MapData data = formatter.Deserialize(stream) as MapData;
             stream.Close();
@@ -305,4 +307,21 @@ public static class SaveSystem1
         }
     }
     #endregion
+
+    // The loaders read only the save classes and the lists they hold, whatever type a file names.
+    sealed class SaveDataBinder : SerializationBinder
+    {
+        static readonly System.Type[] saved = { typeof(PlayerData), typeof(GameSelectionData), typeof(SunData), typeof(InventoryData), typeof(PlayerLookData), typeof(MapData), typeof(List<int>), typeof(List<string>) };
+
+        public override System.Type BindToType(string assemblyName, string typeName)
+        {
+            foreach (System.Type type in saved)
+            {
+                string name = type.IsGenericType ? type.GetGenericTypeDefinition().FullName + "[[" + type.GetGenericArguments()[0].FullName + "," : type.FullName;
+                if (type.IsGenericType ? typeName.StartsWith(name) : typeName == name)
+                    return type;
+            }
+            throw new SerializationException("A save file holds an unexpected type: " + typeName);
+        }
+    }
 }

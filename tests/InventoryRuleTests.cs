@@ -37,6 +37,10 @@ public class InventoryRuleTests : GameTest
         Assert.Equal(6, inventory.Slots[3]);
         Assert.Equal(3, inventory.ItemNumber[3]);
         Assert.False(inventory.follow);
+
+        Run("hold LeftControl", "mousedown 0", "frames 40", "click Slot1", "mouseup 0", "release LeftControl", "frames 1");
+        Run("mousedown 1", "mouseup 1", "frames 1");
+        Assert.Equal(30, inventory.ItemNumber[0]);
     }
 
     [Fact]
@@ -48,14 +52,21 @@ public class InventoryRuleTests : GameTest
         Assert.Equal("4", Carried);
         Assert.True(inventory.follow);
 
+        inventory.SpawnItem(Find("Player").transform.position, 1);
+        Run("frames 60");
+        Assert.Equal(1, inventory.ItemNumber[0]);
+
         Run("mousedown 1", "mouseup 1", "frames 1");
         Assert.Equal(4, Dropped("stone"));
-        Assert.Equal(0, inventory.ItemNumber[0]);
+        Assert.Equal(1, inventory.ItemNumber[0]);
+        Assert.False(inventory.follow);
     }
 
     [Fact]
     public void ADoubleClickDropsOneAndPickedUpItemsStackToThirtyThenTakeAnEmptySlot()
     {
+        Run("click Slot2", "frames 40", "click Slot2", "frames 40", "click Slot2");
+        Assert.Equal(4, inventory.ItemNumber[1]);
         Run("click Slot1", "click Slot1");
         Assert.Equal(29, inventory.ItemNumber[0]);
         Assert.Equal(1, Dropped("dirt"));

@@ -31,6 +31,7 @@ public class JobTests : GameTest
         Run("frames 60");
         Assert.DoesNotContain(root.Cast<Transform>(), t => t.position.x < 400);
         Assert.Contains(root.Cast<Transform>(), t => t.position.x > 450);
+        Assert.Equal(root.childCount, root.Cast<Transform>().Select(t => t.position).Distinct().Count());
         Assert.Empty(Directory.GetFiles(Data, "*", SearchOption.AllDirectories));
     }
 
@@ -69,7 +70,9 @@ public class JobTests : GameTest
     [Fact]
     public void CharacterEditorColoursAPartSavesTheLookAndCopiesItToASlot()
     {
-        Run("click EditCharacter", "click HeadParts", "click EditHead0", "type Hex #FF0000", "frames 1");
+        Run("click EditCharacter", "click HeadParts", "click EditHead0", "frames 1");
+        Assert.Equal("#A0A0A0", GameObject.Find("Player/Head").GetComponent<SpriteRenderer>().color.ToString());
+        Run("type Hex #FF0000", "frames 1");
         Assert.Equal("#FF0000", GameObject.Find("Player/Head").GetComponent<SpriteRenderer>().color.ToString());
         Run("click SaveLook");
         Assert.True(System.IO.File.Exists(File("playerLookData.4")));
@@ -203,6 +206,10 @@ public class JobTests : GameTest
         Assert.Equal("#8080FF", Normal("Slot2").ToString());
         Assert.True(Find("Holding_stone").activeSelf);
         Assert.False(Find("Holding_dirt").activeSelf);
+        Run("click Slot8");
+        Assert.Equal(0.5f, Find<HoldingItem>().transform.localScale.x);
+        Run("click Slot2");
+        Assert.Equal(0.25f, Find<HoldingItem>().transform.localScale.x);
 
         Run("mousedown 0", "frames 40", "click Slot1", "mouseup 0", "frames 1", "click Slot3");
         Assert.Equal(new[] { 0, 2, 1 }, inventory.Slots.Take(3));

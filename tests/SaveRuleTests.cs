@@ -28,8 +28,22 @@ public class SaveRuleTests : GameTest
         Assert.Equal("New Game", Label("Game2"));
         Assert.Equal("One", Label("Game1"));
         Assert.False(Find("SaveSetting").activeSelf);
+        Run("click Settings3", "click Delete", "frames 15");
+        Assert.True(Directory.Exists(File("seedData3")));
         Run("click Back");
         Assert.Equal(0, Engine.CurrentScene);
+    }
+
+    [Serializable]
+    class Note { public string text = "not a save"; }
+
+    [Fact]
+    public void ASaveFileHoldingAnotherTypeIsRefused()
+    {
+        Directory.CreateDirectory(Data);
+        using (var stream = System.IO.File.Create(File("player.data50")))
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, new Note());
+        Assert.Throws<System.Runtime.Serialization.SerializationException>(() => SaveSystem1.LoadPlayer1());
     }
 
     [Fact]

@@ -104,6 +104,33 @@ public class WorldRuleTests : GameTest
     }
 
     [Fact]
+    public void AWanderingEnemyKeepsItsWayForAWhileAndJumpsAtATileAhead()
+    {
+        Play(1);
+        Run("frames 160");
+        var enemy = Engine.Live().First(g => g.GetComponent<EnemyScript>() != null);
+        var body = enemy.GetComponent<Rigidbody2D>();
+        var player = Find("Player").transform;
+        enemy.transform.position = new Vector3(player.position.x + 20.5f, player.position.y, 0);
+        Run("frames 260");
+        int turns = 0;
+        for (int i = 0; i < 60; i++)
+        {
+            float before = body.velocity.x;
+            Run("frames 1");
+            if (before * body.velocity.x < 0) turns++;
+        }
+        Assert.True(turns <= 1, turns + " turns in a second");
+
+        for (int i = 0; i < 120 && body.velocity.y != 0 || i < 30; i++) Run("frames 1");
+        var p = enemy.transform.position;
+        pr.Map.SetTile(Cell(pr, (int)Math.Floor(p.x - 1), (int)Math.Floor(p.y)), pr.dirt);
+        pr.Map.SetTile(Cell(pr, (int)Math.Floor(p.x + 1), (int)Math.Floor(p.y)), pr.dirt);
+        Run("frames 1");
+        Assert.Equal(6, body.velocity.y);
+    }
+
+    [Fact]
     public void ThePlayerJumpsOnlyFromTheGround()
     {
         Play(1);
