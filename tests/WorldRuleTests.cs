@@ -107,11 +107,15 @@ public class WorldRuleTests : GameTest
     public void AWanderingEnemyKeepsItsWayForAWhileAndJumpsAtATileAhead()
     {
         Play(1);
-        Run("frames 160");
-        var enemy = Engine.Live().First(g => g.GetComponent<EnemyScript>() != null);
+        GameObject enemy = null;
+        while (enemy == null)
+        {
+            Run("frames 1");
+            enemy = Engine.Live().FirstOrDefault(g => g.GetComponent<EnemyScript>() != null);
+        }
         var body = enemy.GetComponent<Rigidbody2D>();
         var player = Find("Player").transform;
-        enemy.transform.position = new Vector3(player.position.x + 20.5f, player.position.y, 0);
+        enemy.transform.position = new Vector3(player.position.x + 30.5f, player.position.y, 0);
         Run("frames 260");
         int turns = 0;
         for (int i = 0; i < 60; i++)
