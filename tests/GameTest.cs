@@ -66,6 +66,18 @@ public abstract class GameTest : IDisposable
         return y;
     }
 
+    // The first enemy, waiting up to 300 frames for the spawner to bring one.
+    protected static GameObject FirstEnemy()
+    {
+        GameObject enemy = null;
+        for (int i = 0; i < 300 && enemy == null; i++)
+        {
+            Run("frames 1");
+            enemy = Engine.Live().FirstOrDefault(g => g.GetComponent<EnemyScript>() != null);
+        }
+        return enemy;
+    }
+
     protected static void Hold(string key, int frames) => Run("hold " + key, "frames " + frames, "release " + key, "frames 1");
 
     // The screen pixel over a world point, for the main camera as it stands.

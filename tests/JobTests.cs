@@ -238,12 +238,7 @@ public class JobTests : GameTest
     public void EnemiesAppearOnTheGroundAndChaseThePlayer()
     {
         Play(1);
-        GameObject enemy = null;
-        for (int i = 0; i < 300 && enemy == null; i++)
-        {
-            Run("frames 1");
-            enemy = Engine.Live().FirstOrDefault(g => g.GetComponent<EnemyScript>() != null);
-        }
+        var enemy = FirstEnemy();
         var pr = Find<ProceduralGeneration>();
         var cell = Cell(pr, (int)enemy.transform.position.x, (int)Math.Floor(enemy.transform.position.y));
         Assert.Null(pr.Map.GetTile(cell));

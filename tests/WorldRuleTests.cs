@@ -8,6 +8,11 @@ public class WorldRuleTests : GameTest
 {
     static ProceduralGeneration pr => Find<ProceduralGeneration>();
     static TileBase At(int x, int y) => pr.Map.GetTile(Cell(pr, x, y));
+    // Runs at least 30 frames, and up to 120 until the enemy stops rising or falling.
+    static void Land(GameObject enemy)
+    {
+        for (int i = 0; i < 120 && enemy.GetComponent<Rigidbody2D>().velocity.y != 0 || i < 30; i++) Run("frames 1");
+    }
     static void Click(float x, float y, int frames = 1) => Run("mouse " + Pixel(x, y), "mousedown 0", "frames " + frames, "mouseup 0", "frames 1");
 
     [Fact]
@@ -96,7 +101,7 @@ public class WorldRuleTests : GameTest
         Run("frames 260");
         var player = Find("Player").transform;
         enemy.transform.position = new Vector3(player.position.x + 4.5f, player.position.y, 0);
-        for (int i = 0; i < 120 && enemy.GetComponent<Rigidbody2D>().velocity.y != 0 || i < 30; i++) Run("frames 1");
+        Land(enemy);
         var p = enemy.transform.position;
         pr.Map.SetTile(Cell(pr, (int)Math.Floor(p.x - 1), (int)Math.Floor(p.y)), pr.dirt);
         Run("frames 1");
@@ -107,12 +112,7 @@ public class WorldRuleTests : GameTest
     public void AWanderingEnemyKeepsItsWayForAWhileAndJumpsAtATileAhead()
     {
         Play(1);
-        GameObject enemy = null;
-        while (enemy == null)
-        {
-            Run("frames 1");
-            enemy = Engine.Live().FirstOrDefault(g => g.GetComponent<EnemyScript>() != null);
-        }
+        var enemy = FirstEnemy();
         var body = enemy.GetComponent<Rigidbody2D>();
         var player = Find("Player").transform;
         enemy.transform.position = new Vector3(player.position.x + 30.5f, player.position.y, 0);
@@ -126,7 +126,7 @@ public class WorldRuleTests : GameTest
         }
         Assert.True(turns <= 1, turns + " turns in a second");
 
-        for (int i = 0; i < 120 && body.velocity.y != 0 || i < 30; i++) Run("frames 1");
+        Land(enemy);
         var p = enemy.transform.position;
         pr.Map.SetTile(Cell(pr, (int)Math.Floor(p.x - 1), (int)Math.Floor(p.y)), pr.dirt);
         pr.Map.SetTile(Cell(pr, (int)Math.Floor(p.x + 1), (int)Math.Floor(p.y)), pr.dirt);
