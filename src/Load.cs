@@ -239,7 +239,7 @@ public class Load : MonoBehaviour
 			System.IO.Directory.CreateDirectory(path6);
 
 			SaveGameSelection();
-			StartCoroutine(ExampleCoroutine());
+			StartCoroutine(HideSaveSetting());
 		}
 
 		if (ss.settings == 2)
@@ -278,7 +278,7 @@ public class Load : MonoBehaviour
 			System.IO.Directory.CreateDirectory(path6);
 
 			SaveGameSelection();
-			StartCoroutine(ExampleCoroutine());
+			StartCoroutine(HideSaveSetting());
 		}
 
 		if (ss.settings == 3)
@@ -317,7 +317,7 @@ public class Load : MonoBehaviour
 			System.IO.Directory.CreateDirectory(path6);
 
 			SaveGameSelection();
-			StartCoroutine(ExampleCoroutine());
+			StartCoroutine(HideSaveSetting());
 		}
 
 		pe.LoadLook();
@@ -337,7 +337,7 @@ public class Load : MonoBehaviour
 				else
 				{
 					PlaceHolder.GetComponent<TextMeshProUGUI>().color = new Color(1f, 0f, 0f);
-					StartCoroutine(ExampleCoroutine1());
+					StartCoroutine(ResetPlaceHolderColor());
 				}
 			}
 			else
@@ -366,7 +366,7 @@ public class Load : MonoBehaviour
 				else
 				{
 					PlaceHolder.GetComponent<TextMeshProUGUI>().color = new Color(1f, 0f, 0f);
-					StartCoroutine(ExampleCoroutine1());
+					StartCoroutine(ResetPlaceHolderColor());
 				}
 			}
 			else
@@ -394,7 +394,7 @@ public class Load : MonoBehaviour
 				else
 				{
 					PlaceHolder.GetComponent<TextMeshProUGUI>().color = new Color(1f, 0f, 0f);
-					StartCoroutine(ExampleCoroutine1());
+					StartCoroutine(ResetPlaceHolderColor());
 				}
 			}
 			else
@@ -496,13 +496,13 @@ public class Load : MonoBehaviour
 		SceneManager.LoadScene(0);
 	}
 
-	IEnumerator ExampleCoroutine()
+	IEnumerator HideSaveSetting()
 	{
 		yield return new WaitForSeconds(0.2f);
 		SaveSetting.SetActive(false);
 	}
 
-	IEnumerator ExampleCoroutine1()
+	IEnumerator ResetPlaceHolderColor()
 	{
 		yield return new WaitForSeconds(0.2f);
 		PlaceHolder.GetComponent<TextMeshProUGUI>().color = new Color(0.5f, 0.5f, 0.5f);
