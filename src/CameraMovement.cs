@@ -17,14 +17,14 @@ public class CameraMovement : MonoBehaviour
         // the camera where the scene placed it.
         newGame = Load.NewGame;
 
-        string magicPath = Application.persistentDataPath + "/player.data50";
-        string magicPath2 = Application.persistentDataPath + "/player.data51";
-        string magicPath3 = Application.persistentDataPath + "/player.data52";
+        string path1 = Application.persistentDataPath + "/player.data50";
+        string path2 = Application.persistentDataPath + "/player.data51";
+        string path3 = Application.persistentDataPath + "/player.data52";
         if (newGame == 1)
         {
             // Each slot checks its own file first, so a loader is only called for a slot that has
             // saved player data.
-            if (System.IO.File.Exists(magicPath))
+            if (System.IO.File.Exists(path1))
             {
                 PlayerData playerData = SaveSystem1.LoadPlayer1();
                 Vector3 ve3;
@@ -36,7 +36,7 @@ public class CameraMovement : MonoBehaviour
         }
         else if (newGame == 2)
         {
-            if (System.IO.File.Exists(magicPath2))
+            if (System.IO.File.Exists(path2))
             {
                 PlayerData playerData = SaveSystem1.LoadPlayer2();
                 Vector3 ve3;
@@ -48,7 +48,7 @@ public class CameraMovement : MonoBehaviour
         }
         else if (newGame == 3)
         {
-            if (System.IO.File.Exists(magicPath3))
+            if (System.IO.File.Exists(path3))
             {
                 PlayerData playerData = SaveSystem1.LoadPlayer3();
                 Vector3 ve3;

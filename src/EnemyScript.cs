@@ -54,9 +54,9 @@ public class EnemyScript : MonoBehaviour
             // units to free it.
             if (prePos == Pos)
             {
-                Vector3 gObj = gameObject.transform.position;
-                gObj.y += 0.1f;
-                transform.position = gObj;
+                Vector3 position = gameObject.transform.position;
+                position.y += 0.1f;
+                transform.position = position;
             }
             if (Player.transform.position.x > (transform.position.x))
             {

@@ -44,7 +44,7 @@ public class PlayerEditor : MonoBehaviour
     private GameObject Hat;
     private GameObject Head;
     private GameObject Eye;
-    private GameObject EyeBrawl;
+    private GameObject EyeBrow;
     private GameObject EyeLid;
     private GameObject Ear;
     private GameObject Body;
@@ -64,7 +64,7 @@ public class PlayerEditor : MonoBehaviour
         Hat = GameObject.Find("Player/Hat");
         Head = GameObject.Find("Player/Head");
         Eye = GameObject.Find("Player/Eye");
-        EyeBrawl = GameObject.Find("Player/EyeBrow");
+        EyeBrow = GameObject.Find("Player/EyeBrow");
         EyeLid = GameObject.Find("Player/EyeLid");
         Ear = GameObject.Find("Player/Ear");
 
@@ -89,7 +89,7 @@ public class PlayerEditor : MonoBehaviour
         headParts.Insert(2, Ear);
         headParts.Insert(3, Hat);
         headParts.Insert(4, EyeLid);
-        headParts.Insert(5, EyeBrawl);
+        headParts.Insert(5, EyeBrow);
         bodyParts.Insert(0, Body);
 
         LoadLook();
