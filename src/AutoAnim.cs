@@ -39,8 +39,7 @@ public class AutoAnim : StateMachineBehaviour
 
         if (animIndex <= 1)
         {
-            string switchTrigger = animTriggers[animIndex];
-            animator.SetTrigger(switchTrigger);
+            animator.SetTrigger(animTriggers[animIndex]);
         }
     }
 }

@@ -293,7 +293,7 @@ public class Inventory : MonoBehaviour
                 {
                     followSpritePosition = Slots[x];
                     preSpritePosition = x;
-                    int half = System.Convert.ToInt32(ItemNumber[x] / 2);
+                    int half = ItemNumber[x] / 2;
                     preItemNumber = half;
                     follow = true;
                     if (preItemNumber < 1)
@@ -331,8 +331,7 @@ public class Inventory : MonoBehaviour
     }
     public Sprite ItemsSprite(int x)
     {
-        Sprite ItemSprite = ir.Items[x].GetComponent<SpriteRenderer>().sprite;
-        return ItemSprite;
+        return ir.Items[x].GetComponent<SpriteRenderer>().sprite;
     }
 
     private void MousePressed()

@@ -64,7 +64,7 @@ public class LoadManager : MonoBehaviour
 			chunks = new List<Vector3>();
 			foreach (Transform child in chunkRoot.transform)
 			{
-				Vector3 pos = (Vector3)child.GetComponent<Chunk>().Position;
+				Vector3 pos = child.GetComponent<Chunk>().Position;
 				chunks.Add(new Vector3(pos.x, pos.y, 0));
 			};
 		}
@@ -171,7 +171,7 @@ public class LoadManager : MonoBehaviour
 		foreach (Transform child in chunkRoot.transform)
 		{
 			var chunk = child.GetComponent<Chunk>();
-			var pos = (Vector3)chunk.Position;
+			var pos = chunk.Position;
 			if (chunk != null)
             {
 				if (pos.x < leftBorder || pos.x > rightBorder || pos.y < botBorder || pos.y > topBorder)
